@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using NewsScape;
+using static Telririx.SmoothNooz.NewsScape;
 
 namespace Telririx.SmoothNooz
 {

@@ -161,7 +161,7 @@ namespace Telririx.SmoothNooz
             }
             catch (Exception err)
             {
-                Views.ErrorWindow ew = new Views.ErrorWindow(err);
+                ErrorWindow ew = new ErrorWindow(err);
                 ew.Show();
             }
         }

@@ -10,7 +10,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using Telririx.MouseWheel.Silverlight;
 
-using Telririx.SmoothNooz.ViewModels.Classes;
 using System.Windows.Controls.Navigation;
 
 namespace Telririx.SmoothNooz.Views
