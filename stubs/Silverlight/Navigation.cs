@@ -61,7 +61,7 @@ namespace System.Windows.Controls
     }
 
     /// <summary>A frame: the page of a URI is made from the mapped XAML's x:Class. The first
-    /// navigation happens once the frame is loaded.</summary>
+    /// navigation happens once the frame is loaded, to the page URL's fragment (#/About), if any.</summary>
     public class Frame : ContentControl
     {
         public UriMapperBase UriMapper { get; set; }
@@ -72,7 +72,15 @@ namespace System.Windows.Controls
         private readonly Dictionary<Type, Page> _cache = new Dictionary<Type, Page>();
         private bool _navigatedOnce;
 
-        public Frame() { Loaded += (s, e) => { if (!_navigatedOnce) Navigate(Source ?? new Uri("", UriKind.Relative)); }; }
+        public Frame()
+        {
+            Loaded += (s, e) =>
+            {
+                if (_navigatedOnce) return;
+                string fragment = PluginHost.DocumentUri == null ? "" : PluginHost.DocumentUri.Fragment.TrimStart('#');
+                Navigate(fragment.Length > 0 ? new Uri(fragment, UriKind.Relative) : Source ?? new Uri("", UriKind.Relative));
+            };
+        }
 
         public bool Navigate(Uri source)
         {
