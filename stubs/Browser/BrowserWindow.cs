@@ -29,7 +29,7 @@ namespace SilverlightStandIn.Browser
 
         public static BrowserWindow Open(BrowserOptions options)
         {
-            string baseDir = Path.GetDirectoryName(typeof(BrowserWindow).Assembly.Location);
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var setup = new AppDomainSetup
             {
                 ApplicationBase = baseDir,
@@ -45,10 +45,11 @@ namespace SilverlightStandIn.Browser
         /// <summary>Runs one command line and returns what it printed.</summary>
         public string Execute(string commandLine) { return _session.Execute(commandLine); }
 
+        /// <summary>Closes the page. Its application domain is not unloaded: under Mono, service calls
+        /// made in a later domain crash the runtime once one has been unloaded.</summary>
         public void Dispose()
         {
-            if (_domain == null) return;
-            try { AppDomain.Unload(_domain); } catch (CannotUnloadAppDomainException) { }
+            _session = null;
             _domain = null;
         }
     }

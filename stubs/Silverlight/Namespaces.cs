@@ -64,7 +64,13 @@ namespace System.Windows.Threading
         {
             var me = Thread.CurrentThread;
             var end = DateTime.UtcNow + timeout;
-            lock (_lock) _pump = me;
+            lock (_lock) { _pump = me; _pumping = true; }
+            try { return Pump(me, end, onError); }
+            finally { lock (_lock) _pumping = false; }
+        }
+
+        private bool Pump(Thread me, DateTime end, Action<Exception> onError)
+        {
             DateTime quietSince = DateTime.MaxValue;
             while (true)
             {

@@ -1,0 +1,60 @@
+extern alias server;
+using System.IO;
+using System.Text.RegularExpressions;
+using SilverlightStandIn.Browser;
+using Xunit;
+using server::Telririx.SmoothNooz.DataService;
+using static Telririx.SmoothNooz.Tests.Harness;
+
+namespace Telririx.SmoothNooz.Tests
+{
+    /// <summary>The error paths and limits that the jobs rest on.</summary>
+    public class ErrorPathTests
+    {
+        [Fact]
+        public void FailedServiceCall_ShowsTheErrorWindow()
+        {
+            string site = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/site"));
+            var own = new DataServer(site, "127.0.0.1", DataServer.FindFreePort());
+            own.Start();
+            using (var browser = BrowserWindow.Open(new BrowserOptions { Url = own.PageUri.ToString(), StorageFolder = NewStorage() }))
+            {
+                own.Dispose();
+                string output = browser.Execute("select PublicationListCBox 1");
+                Assert.Contains("[window opened] ErrorWindow", output);
+                Assert.Contains("Unable to reference Source Data", output);
+            }
+        }
+
+        [Fact]
+        public void StoryListWheel_ScrollsOneItemANotch_AndStaysWithinTheList()
+        {
+            using (var browser = Open(height: 200))
+            {
+                string headline = Number(browser.Execute("show"), "TextBlock \"New Library Opens Downtown\"");
+                browser.Execute("wheel " + headline + " 120");
+                Assert.Contains("scroll=0", browser.Execute("show"));
+                for (int i = 0; i < 4; i++)
+                    browser.Execute("wheel " + headline + " -120");
+                // Seven stories, five fit in 200 pixels: the list stops two items down.
+                Assert.Contains("scroll=2", browser.Execute("show"));
+            }
+        }
+
+        [Fact]
+        public void SwitchingStoryTabs_DropsThePin()
+        {
+            using (var browser = Open())
+            {
+                string screen = browser.Execute("show");
+                browser.Execute("click " + Number(screen, "TextBlock \"New Library Opens Downtown\""));
+                Assert.Contains("Lock_icon.png", browser.Execute("show"));
+                browser.Execute("select StoryPaneTabControl 1");
+                browser.Execute("select StoryPaneTabControl 0");
+                screen = browser.Execute("show");
+                Assert.DoesNotContain("Lock_icon.png", screen);
+                Assert.DoesNotContain("glow", screen);
+            }
+        }
+    }
+}
