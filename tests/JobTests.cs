@@ -117,6 +117,11 @@ namespace Telririx.SmoothNooz.Tests
                 browser.Execute("leave msiGrid");
                 browser.Execute("move msiScape 0 100");
                 Assert.Contains("origin=-0.1,0 width=0.2", Line(browser.Execute("show"), "msiScape"));
+
+                browser.Execute("click " + Number(browser.Execute("show"), "TextBlock \"New Library Opens Downtown\""));
+                string pinned = Line(browser.Execute("show"), "msiScape");
+                browser.Execute("resize 1024 300");
+                Assert.NotEqual(pinned, Line(browser.Execute("show"), "msiScape"));
             }
         }
 
