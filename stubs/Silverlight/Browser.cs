@@ -60,12 +60,6 @@ namespace System.Windows.Browser
             return true;
         }
 
-        public void DetachEvent(string eventName, EventHandler<HtmlEventArgs> handler)
-        {
-            List<EventHandler<HtmlEventArgs>> list;
-            if (_handlers.TryGetValue(eventName, out list)) list.Remove(handler);
-        }
-
         internal void Raise(string eventName, IDictionary<string, object> properties)
         {
             List<EventHandler<HtmlEventArgs>> list;

@@ -46,8 +46,6 @@ namespace System.Windows.Controls.Primitives
     {
         public double Minimum { get; set; }
         public double Maximum { get; set; } = 1;
-        public double SmallChange { get; set; } = 0.1;
-        public double LargeChange { get; set; } = 1;
         private double _value;
         public double Value
         {
@@ -133,6 +131,8 @@ namespace System.Windows.Controls
 
     public class CheckBox : ToggleButton { }
 
+    public class Slider : RangeBase { }
+
     /// <summary>Checking a radio button clears the others of its group (or of its panel).</summary>
     public class RadioButton : ToggleButton
     {
@@ -150,10 +150,7 @@ namespace System.Windows.Controls
         }
     }
 
-    public class Slider : RangeBase
-    {
-        public Orientation Orientation { get; set; } = Orientation.Horizontal;
-    }
+
 
     public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
 
@@ -163,7 +160,6 @@ namespace System.Windows.Controls
     {
         internal ListBox Owner;
         public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; } = ScrollBarVisibility.Visible;
         public double VerticalOffset { get; private set; }
         public double ExtentHeight { get { return Owner != null ? Owner.Items.Count : ActualHeight; } }
         public double ViewportHeight { get { return Owner != null ? Math.Max(1, Math.Floor(Owner.ActualHeight / ListBox.ItemHeight)) : ActualHeight; } }
@@ -292,16 +288,10 @@ namespace System.Windows.Controls
     public class ChildWindow : ContentControl
     {
         public object Title { get; set; }
-        public bool HasCloseButton { get; set; } = true;
-        public event EventHandler Closed;
         private bool? _dialogResult;
         public bool? DialogResult { get { return _dialogResult; } set { _dialogResult = value; Close(); } }
         public void Show() { PluginHost.OpenWindow(this); }
-        public void Close()
-        {
-            if (!PluginHost.CloseWindow(this)) return;
-            Closed?.Invoke(this, EventArgs.Empty);
-        }
+        public void Close() { PluginHost.CloseWindow(this); }
     }
 }
 

@@ -82,7 +82,6 @@ namespace System.Windows
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
         public double MinWidth { get; set; }
-        public double MinHeight { get; set; }
         public double MaxWidth { get; set; } = double.PositiveInfinity;
         public double MaxHeight { get; set; } = double.PositiveInfinity;
         public Thickness Margin { get; set; }
@@ -224,7 +223,6 @@ namespace System.Windows.Controls
     {
         public Collection<ColumnDefinition> ColumnDefinitions { get; } = new Collection<ColumnDefinition>();
         public Collection<RowDefinition> RowDefinitions { get; } = new Collection<RowDefinition>();
-        public bool ShowGridLines { get; set; }
 
         public static int GetRow(FrameworkElement element) { return element.GetAttached("Grid.Row", 0); }
         public static void SetRow(FrameworkElement element, int value) { element.Attached["Grid.Row"] = value; }
@@ -232,8 +230,6 @@ namespace System.Windows.Controls
         public static void SetColumn(FrameworkElement element, int value) { element.Attached["Grid.Column"] = value; }
         public static int GetColumnSpan(FrameworkElement element) { return element.GetAttached("Grid.ColumnSpan", 1); }
         public static void SetColumnSpan(FrameworkElement element, int value) { element.Attached["Grid.ColumnSpan"] = value; }
-        public static int GetRowSpan(FrameworkElement element) { return element.GetAttached("Grid.RowSpan", 1); }
-        public static void SetRowSpan(FrameworkElement element, int value) { element.Attached["Grid.RowSpan"] = value; }
     }
 
     public enum Orientation { Vertical, Horizontal }
@@ -254,7 +250,6 @@ namespace System.Windows.Controls
         public Brush BorderBrush { get; set; }
         public Thickness BorderThickness { get; set; }
         public Thickness Padding { get; set; }
-        public CornerRadius CornerRadius { get; set; }
         internal override IEnumerable<UIElement> ChildElements() { if (_child != null) yield return _child; }
     }
 
@@ -282,7 +277,6 @@ namespace System.Windows.Controls
     {
         private bool _isEnabled = true;
         public bool IsEnabled { get { return _isEnabled; } set { _isEnabled = value; } }
-        public bool IsTabStop { get; set; } = true;
         public Brush Background { get; set; }
         public Brush Foreground { get; set; }
         public Brush BorderBrush { get; set; }
@@ -323,18 +317,13 @@ namespace System.Windows.Controls
     {
         public string Text { get; set; } = "";
         public bool IsReadOnly { get; set; }
-        public bool AcceptsReturn { get; set; }
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
-        public TextAlignment TextAlignment { get; set; }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
     }
 
     public static class ToolTipService
     {
         public static object GetToolTip(DependencyObject element) { return element.GetAttached<object>("ToolTip", null); }
         public static void SetToolTip(DependencyObject element, object value) { element.Attached["ToolTip"] = value; }
-        public static Primitives.PlacementMode GetPlacement(DependencyObject element) { return element.GetAttached("ToolTipPlacement", Primitives.PlacementMode.Mouse); }
         public static void SetPlacement(DependencyObject element, Primitives.PlacementMode value) { element.Attached["ToolTipPlacement"] = value; }
     }
 }

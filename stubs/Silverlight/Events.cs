@@ -96,7 +96,6 @@ namespace System.Windows.Input
 
     public static class Cursors
     {
-        public static Cursor Arrow { get; } = new Cursor("Arrow");
         public static Cursor Hand { get; } = new Cursor("Hand");
     }
 }

@@ -18,7 +18,6 @@ namespace System.Windows.Controls
         public event RoutedEventHandler MotionFinished;
 
         public bool UseSprings { get; set; } = true;
-        public double AspectRatio { get; private set; } = 1.0;
 
         /// <summary>Setting a Deep Zoom source downloads its XML asynchronously.</summary>
         public MultiScaleTileSource Source

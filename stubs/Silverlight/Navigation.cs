@@ -66,7 +66,6 @@ namespace System.Windows.Controls
     {
         public UriMapperBase UriMapper { get; set; }
         public Uri Source { get; set; }
-        public Uri CurrentSource { get; private set; }
         public event NavigatedEventHandler Navigated;
         public event NavigationFailedEventHandler NavigationFailed;
         private readonly Dictionary<Type, Page> _cache = new Dictionary<Type, Page>();
@@ -113,7 +112,6 @@ namespace System.Windows.Controls
             var args = new NavigationEventArgs(page, uri);
             (Content as Page)?.RaiseNavigatedFrom(args);
             Content = page;
-            CurrentSource = uri;
             page.RaiseNavigatedTo(args);
             Navigated?.Invoke(this, args);
         }

@@ -49,15 +49,6 @@ namespace System.Windows
         public double Bottom { get; set; }
     }
 
-    public struct CornerRadius
-    {
-        public CornerRadius(double uniform) { TopLeft = TopRight = BottomRight = BottomLeft = uniform; }
-        public double TopLeft { get; set; }
-        public double TopRight { get; set; }
-        public double BottomRight { get; set; }
-        public double BottomLeft { get; set; }
-    }
-
     public enum GridUnitType { Auto, Pixel, Star }
 
     public struct GridLength
@@ -132,9 +123,6 @@ namespace System.Windows.Media
         public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
         public static Color Gray { get { return Color.FromArgb(255, 128, 128, 128); } }
         public static Color Yellow { get { return Color.FromArgb(255, 255, 255, 0); } }
-        public static Color Red { get { return Color.FromArgb(255, 255, 0, 0); } }
-        public static Color Blue { get { return Color.FromArgb(255, 0, 0, 255); } }
-        public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
     }
 
     public class FontFamily
