@@ -34,7 +34,9 @@ namespace Telririx.SmoothNooz.Tests
                 Assert.Contains("selected=0/3", Line(screen, "PublicationListCBox"));
                 var dates = Regex.Matches(screen, @"TextBlock ""(\w+, \d+ March 2011|\w+, March \d+, 2011)""");
                 Assert.Equal(3, dates.Count);
-                Assert.Contains("03", dates[0].Groups[1].Value.Replace("3,", "03"));
+                Assert.StartsWith("Thursday", dates[0].Groups[1].Value);
+                Assert.StartsWith("Wednesday", dates[1].Groups[1].Value);
+                Assert.StartsWith("Tuesday", dates[2].Groups[1].Value);
                 Assert.Contains("TextBlock \"Daily Example\"", screen);
                 Assert.Contains("New Library Opens Downtown", screen);
             }
@@ -66,12 +68,12 @@ namespace Telririx.SmoothNooz.Tests
                 browser.Execute("select StoryPaneDisplayModeCBox 2");
                 string screen = browser.Execute("show");
                 Assert.Equal(4, Regex.Matches(screen, @"Image source=stream of \d+ bytes").Count);
-                string thumbB1 = Number(screen, @"ListBoxItem").ToString();
+                string firstThumb = Number(screen, @"ListBoxItem");
                 string third = Regex.Matches(screen, @"^ *(#\d+) Image source=stream", RegexOptions.Multiline)[2].Groups[1].Value;
                 browser.Execute("click " + third);
                 Assert.Contains("origin=0.52,0 width=0.22", Line(browser.Execute("show"), "msiScape"));
 
-                browser.Execute("enter " + thumbB1);
+                browser.Execute("enter " + firstThumb);
                 Assert.Contains("glow", browser.Execute("show"));
 
                 string pdf = Number(screen, "source=/misc/pdf_file.png");

@@ -19,6 +19,7 @@ namespace SilverlightStandIn.Browser
     {
         private readonly StringBuilder _out = new StringBuilder();
         private BrowserOptions _options;
+        private bool _mac;
         private List<UIElement> _numbered = new List<UIElement>();
 
         public override object InitializeLifetimeService() { return null; }
@@ -44,8 +45,8 @@ namespace SilverlightStandIn.Browser
                     if (eq > 0) initParams[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
                 }
 
-                bool mac = options.Platform.StartsWith("Mac", StringComparison.OrdinalIgnoreCase);
-                string ua = options.UserAgent ?? (mac
+                _mac = options.Platform.StartsWith("Mac", StringComparison.OrdinalIgnoreCase);
+                string ua = options.UserAgent ?? (_mac
                     ? "Mozilla/5.0 (Macintosh; Intel Mac OS X 10_6_7) AppleWebKit/533.21.1 (KHTML, like Gecko) Version/5.0.5 Safari/533.21.1"
                     : "Mozilla/5.0 (Windows NT 6.1; WOW64; rv:2.0) Gecko/20100101 Firefox/4.0");
                 PluginHost.DocumentUri = pageUri;
@@ -143,7 +144,7 @@ namespace SilverlightStandIn.Browser
                 case "up": PluginHost.MouseLeftButtonUp(target, at); return;
                 case "wheel":
                     int delta = (int)Number(w, 2);
-                    if (!_options.Platform.StartsWith("Mac", StringComparison.OrdinalIgnoreCase)) { PluginHost.MouseWheel(target, delta, at); return; }
+                    if (!_mac) { PluginHost.MouseWheel(target, delta, at); return; }
                     // On the Mac the plug-in gets no wheel event; the page's DOM does.
                     PluginHost.MouseMove(target, at);
                     bool firefox = HtmlPage.BrowserInformation.UserAgent.Contains("Firefox") && !HtmlPage.BrowserInformation.UserAgent.Contains("Safari");

@@ -96,9 +96,9 @@ namespace System.Windows.Controls.Primitives
                 old == null ? new List<object>() : new List<object> { old },
                 _selectedItem == null ? new List<object>() : new List<object> { _selectedItem }) { OriginalSource = this });
         }
-        internal override void OnItemsChanged(object removed)
+        internal override void OnItemsChanged()
         {
-            base.OnItemsChanged(removed);
+            base.OnItemsChanged();
             if (_selectedItem == null) return;
             int index = Items.IndexOf(_selectedItem);
             if (index < 0) Select(-1);
@@ -173,10 +173,10 @@ namespace System.Windows.Controls
         private readonly ItemsControl _owner;
         internal ItemCollection(ItemsControl owner) { _owner = owner; }
         internal bool Quiet;
-        protected override void InsertItem(int index, object item) { base.InsertItem(index, item); if (!Quiet) _owner.OnItemsChanged(null); }
-        protected override void SetItem(int index, object item) { object old = this[index]; base.SetItem(index, item); if (!Quiet) _owner.OnItemsChanged(old); }
-        protected override void RemoveItem(int index) { object old = this[index]; base.RemoveItem(index); if (!Quiet) _owner.OnItemsChanged(old); }
-        protected override void ClearItems() { base.ClearItems(); if (!Quiet) _owner.OnItemsChanged(null); }
+        protected override void InsertItem(int index, object item) { base.InsertItem(index, item); if (!Quiet) _owner.OnItemsChanged(); }
+        protected override void SetItem(int index, object item) { base.SetItem(index, item); if (!Quiet) _owner.OnItemsChanged(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); if (!Quiet) _owner.OnItemsChanged(); }
+        protected override void ClearItems() { base.ClearItems(); if (!Quiet) _owner.OnItemsChanged(); }
     }
 
     [Markup.ContentProperty("Items")]
@@ -197,7 +197,7 @@ namespace System.Windows.Controls
                 Items.Clear();
                 if (value != null) foreach (var item in value) Items.Add(item);
                 Items.Quiet = false;
-                OnItemsChanged(null);
+                OnItemsChanged();
             }
         }
 
@@ -205,7 +205,7 @@ namespace System.Windows.Controls
         internal readonly List<FrameworkElement> Containers = new List<FrameworkElement>();
         private readonly Dictionary<object, FrameworkElement> _generated = new Dictionary<object, FrameworkElement>();
 
-        internal virtual void OnItemsChanged(object removed)
+        internal virtual void OnItemsChanged()
         {
             var now = new List<FrameworkElement>();
             foreach (var item in Items)
@@ -277,9 +277,9 @@ namespace System.Windows.Controls
     public class TabControl : Selector
     {
         internal override ContentControl NewContainer() { return new TabItem(); }
-        internal override void OnItemsChanged(object removed)
+        internal override void OnItemsChanged()
         {
-            base.OnItemsChanged(removed);
+            base.OnItemsChanged();
             if (SelectedIndex < 0 && Items.Count > 0) SelectedIndex = 0;
         }
     }

@@ -129,29 +129,17 @@ namespace System.Windows.Ink
 
 namespace System.Windows.Documents
 {
-    public class Run : DependencyObject
-    {
-        public string Text { get; set; }
-    }
+    public class Run : DependencyObject { }
 }
 
 namespace System.Windows.Automation
 {
-    public static class AutomationProperties
-    {
-        public static string GetName(DependencyObject element) { return element.GetAttached<string>("AutomationName", null); }
-        public static void SetName(DependencyObject element, string value) { element.Attached["AutomationName"] = value; }
-    }
+    public static class AutomationProperties { }
 }
 
 namespace System.Windows.Resources
 {
-    public class StreamResourceInfo
-    {
-        public StreamResourceInfo(IO.Stream stream, string contentType) { Stream = stream; ContentType = contentType; }
-        public IO.Stream Stream { get; private set; }
-        public string ContentType { get; private set; }
-    }
+    public class StreamResourceInfo { }
 }
 
 namespace System.Windows.Media.Animation

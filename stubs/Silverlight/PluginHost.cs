@@ -42,7 +42,6 @@ namespace SilverlightStandIn
             EnterUI();
             // The application's requests go to the page's server; their pool threads enter the UI first.
             System.Net.WebRequest.RegisterPrefix(DocumentUri.GetLeftPart(UriPartial.Authority), new NetworkRequests());
-            System.Net.ServicePointManager.DefaultConnectionLimit = 16;
             Application app = null;
             Invoke(() => { app = (Application)Activator.CreateInstance(applicationType); });
             if (app != null) Invoke(() => app.RaiseStartup(initParams));
@@ -182,31 +181,39 @@ namespace SilverlightStandIn
 
         public static void MouseMove(UIElement target, Point point)
         {
-            MouseEnter(target, point);
             var args = new MouseEventArgs { Position = point, OriginalSource = target };
-            foreach (var e in Chain(target).AsEnumerable().Reverse()) Invoke(() => e.RaiseMouseMove(args));
+            Bubble(target, point, e => e.RaiseMouseMove(args), () => false);
         }
 
         public static void MouseLeftButtonDown(UIElement target, Point point)
         {
-            MouseEnter(target, point);
             var args = new MouseButtonEventArgs { Position = point, OriginalSource = target };
-            foreach (var e in Chain(target).AsEnumerable().Reverse()) { if (args.Handled) break; Invoke(() => e.RaiseMouseLeftButtonDown(args)); }
+            Bubble(target, point, e => e.RaiseMouseLeftButtonDown(args), () => args.Handled);
         }
 
         public static void MouseLeftButtonUp(UIElement target, Point point)
         {
-            MouseEnter(target, point);
             var args = new MouseButtonEventArgs { Position = point, OriginalSource = target };
-            foreach (var e in Chain(target).AsEnumerable().Reverse()) { if (args.Handled) break; Invoke(() => e.RaiseMouseLeftButtonUp(args)); }
+            Bubble(target, point, e => e.RaiseMouseLeftButtonUp(args), () => args.Handled);
         }
 
         /// <summary>The plug-in's own wheel event, bubbling until handled.</summary>
         public static void MouseWheel(UIElement target, int delta, Point point)
         {
-            MouseEnter(target, point);
             var args = new MouseWheelEventArgs { Position = point, OriginalSource = target, Delta = delta };
-            foreach (var e in Chain(target).AsEnumerable().Reverse()) { if (args.Handled) break; Invoke(() => e.RaiseMouseWheel(args)); }
+            Bubble(target, point, e => e.RaiseMouseWheel(args), () => args.Handled);
+        }
+
+        /// <summary>The mouse comes over the target, then the event goes from it up through its
+        /// parents until one handles it.</summary>
+        private static void Bubble(UIElement target, Point point, Action<UIElement> raise, Func<bool> handled)
+        {
+            MouseEnter(target, point);
+            foreach (var e in Chain(target).AsEnumerable().Reverse())
+            {
+                if (handled()) break;
+                Invoke(() => raise(e));
+            }
         }
 
         /// <summary>A DOM event of the page, e.g. a wheel event that the plug-in itself did not get.</summary>
