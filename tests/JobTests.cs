@@ -161,7 +161,6 @@ namespace Telririx.SmoothNooz.Tests
                 string screen = browser.Execute("show");
                 Assert.DoesNotContain("tooltip=", screen);
                 Assert.Matches("TextBlock \"The new city library[^\n]*column=2\n", screen);
-                browser.Execute("select StoryPaneDisplayModeCBox 1");
             }
             using (var browser = Open(storage: storage))
                 Assert.Contains("selected=1/4", Line(browser.Execute("show"), "HeadlineStoryViewOptionCBox"));

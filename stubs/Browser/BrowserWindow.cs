@@ -45,10 +45,13 @@ namespace SilverlightStandIn.Browser
         /// <summary>Runs one command line and returns what it printed.</summary>
         public string Execute(string commandLine) { return _session.Execute(commandLine); }
 
-        /// <summary>Closes the page. Its application domain is not unloaded: under Mono, service calls
-        /// made in a later domain crash the runtime once one has been unloaded.</summary>
+        /// <summary>Closes the page, and with it the application. Its application domain is not
+        /// unloaded: under Mono, service calls made in a later domain crash the runtime once one has
+        /// been unloaded.</summary>
         public void Dispose()
         {
+            // Not "?.": that calls the proxy without a virtual call, which Mono then runs in this domain.
+            if (_session != null) _session.Close();
             _session = null;
             _domain = null;
         }

@@ -102,6 +102,8 @@ namespace SilverlightStandIn.Browser
             return Flush();
         }
 
+        public void Close() { PluginHost.Close(); }
+
         private sealed class UsageException : Exception { public UsageException(string m) : base(m) { } }
 
         private void Run(string[] w)

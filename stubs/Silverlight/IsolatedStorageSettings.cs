@@ -55,6 +55,9 @@ namespace System.IO.IsolatedStorage
             using (var stream = Open(FileMode.Create)) root.Save(stream);
         }
 
+        /// <summary>What the plug-in does when the application closes: the settings it has used are saved.</summary>
+        internal static void SaveOnClose() { _applicationSettings?.Save(); }
+
         private static IsolatedStorageSettings Load()
         {
             var settings = new IsolatedStorageSettings();

@@ -48,6 +48,13 @@ namespace SilverlightStandIn
             return app;
         }
 
+        /// <summary>Closes the application as the page goes away, on the UI thread.</summary>
+        public static void Close()
+        {
+            EnterUI();
+            Invoke(System.IO.IsolatedStorage.IsolatedStorageSettings.SaveOnClose);
+        }
+
         private static readonly SynchronizationContext Context = new DispatcherSynchronizationContext(Dispatcher);
 
         /// <summary>Makes the calling thread the one that runs the application's code.</summary>
