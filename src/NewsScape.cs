@@ -1282,7 +1282,7 @@ namespace Telririx.SmoothNooz
             tb.Visibility = Visibility.Visible;
           else if (tb.Tag.ToString() == "Byline")
           {
-            if ((App.Current as App)._preferences.StoryPane_ShowByline)
+            if ((App.Current as App)._preferences.StoryPane_ShowByline && tb.Text.Length > 0)
               tb.Visibility = Visibility.Visible;
             else
               tb.Visibility = Visibility.Collapsed;
@@ -1503,7 +1503,7 @@ namespace Telririx.SmoothNooz
 
               TextBlock tb = (TextBlock)child;
               if (tb.Tag.ToString() == "Byline")
-                tb.Visibility = Visibility.Visible;
+                tb.Visibility = (App.Current as App)._preferences.StoryPane_ShowByline && tb.Text.Length > 0 ? Visibility.Visible : Visibility.Collapsed;
               else if (tb.Tag.ToString() == "Summary")
                 tb.Visibility = Visibility.Visible;
               else if (tb.Tag.ToString() == "Page")

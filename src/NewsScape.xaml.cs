@@ -409,8 +409,7 @@ namespace Telririx.SmoothNooz
     /// </summary>
     private void SelectByGuidAsync(string guid)
     {
-      // Each selection builds a new proxy, so results for an earlier edition can still arrive and
-      // overwrite the view.
+      // Each selection builds a new proxy; a reply to an earlier one is dropped on arrival.
       if (0 != (App.GetAppOptions() & App.AppOptions.AppOptionTraceStartup))
         MessageBox.Show("NewsScape SelectByGuidAsync");
 
@@ -435,11 +434,15 @@ namespace Telririx.SmoothNooz
         MessageBox.Show("NewsScape SelectBatchDataByGuid_Completed");
 
       // This section is if WCF is in Async mode
-      if (_proxyServiceClient != null &&
-          _proxyServiceClient.State == CommunicationState.Opened)
+      SmoothNoozDataServiceClient proxyClient = sender as SmoothNoozDataServiceClient;
+      if (proxyClient != null &&
+          proxyClient.State == CommunicationState.Opened)
       {
-        _proxyServiceClient.CloseAsync();
+        proxyClient.CloseAsync();
       }
+      // A later selection has replaced the proxy: only its reply may rebuild the view.
+      if (sender != _proxyServiceClient)
+        return;
 
       (App.Current as App).AddMilestoneLogLine("Data for Batch Received");
 

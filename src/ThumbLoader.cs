@@ -100,7 +100,8 @@ namespace Telririx.SmoothNooz
                 {
                     proxyClient.SelectThumbsByGuidCompleted += new EventHandler<SmoothNoozWebServiceReference.SelectThumbsByGuidCompletedEventArgs>(SelectThumbsByGuid_Completed);
 
-                    proxyClient.SelectThumbsByGuidAsync(page.BatchGuid, page.ObjectId);
+                    // The page goes with the call, so its slot is freed whatever the call returns.
+                    proxyClient.SelectThumbsByGuidAsync(page.BatchGuid, page.ObjectId, page);
                     // Keyed by ObjectId, so a second request for the same id replaces the first
                     // entry and the count stays the same.
                     _dictRequestedPageThumbs[page.ObjectId] = page;
@@ -117,8 +118,7 @@ namespace Telririx.SmoothNooz
         {
             // Close the proxy
             SmoothNoozWebServiceReference.SmoothNoozDataServiceClient proxyClient = sender as SmoothNoozWebServiceReference.SmoothNoozDataServiceClient;
-            // A proxy that is not Opened is never closed, so its CloseCompleted never fires and no
-            // queued page is started from it.
+            // A proxy that is not Opened (faulted by a failed call) is aborted below instead.
             if (proxyClient != null && proxyClient.State == CommunicationState.Opened)
             {
                 // Close the proxy. We asser that the download is complete so there should be no
@@ -164,12 +164,26 @@ namespace Telririx.SmoothNooz
                 ErrorWindow ew = new ErrorWindow(err);
                 ew.Show();
             }
+            finally
+            {
+                // Any other result frees this call's slot here. A faulted proxy gets no
+                // CloseCompleted, so it is aborted and the next queued page started now.
+                _dictRequestedPageThumbs.Remove(((NewsScape.SmoothNoozPage)args.UserState).ObjectId);
+                if (proxyClient != null && proxyClient.State == CommunicationState.Faulted)
+                {
+                    proxyClient.Abort();
+                    ProxyClient_CloseCompleted(proxyClient, null);
+                }
+            }
         }
 
         private void ProxyClient_CloseCompleted(object sender, AsyncCompletedEventArgs e)
         {
             // Close the proxy
             SmoothNoozWebServiceReference.SmoothNoozDataServiceClient proxyClient = sender as SmoothNoozWebServiceReference.SmoothNoozDataServiceClient;
+            // A close that failed leaves the proxy faulted; aborting it closes it.
+            if (proxyClient != null && proxyClient.State == CommunicationState.Faulted)
+                proxyClient.Abort();
             // The queue advances only after a proxy has fully closed, which keeps open proxies at
             // or below MaxProxies.
             if (proxyClient != null && proxyClient.State == CommunicationState.Closed)

@@ -14,8 +14,7 @@ namespace Telririx.SmoothNooz.Tests
         [Fact]
         public void FailedServiceCall_ShowsTheErrorWindow()
         {
-            string site = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/site"));
-            var own = new DataServer(site, "127.0.0.1", DataServer.FindFreePort());
+            var own = new DataServer(Site, "127.0.0.1", DataServer.FindFreePort());
             own.Start();
             using (var browser = BrowserWindow.Open(new BrowserOptions { Url = own.PageUri.ToString(), StorageFolder = NewStorage() }))
             {
@@ -23,6 +22,30 @@ namespace Telririx.SmoothNooz.Tests
                 string output = browser.Execute("select PublicationListCBox 1");
                 Assert.Contains("[window opened] ErrorWindow", output);
                 Assert.Contains("Unable to reference Source Data", output);
+            }
+        }
+
+        [Fact]
+        public void PageThumbnails_StillLoad_AfterFourCallsThatReturnNone()
+        {
+            // A copy of the sample site where the first edition's four pages have no thumbnail.
+            string site = Path.Combine(NewStorage(), "site");
+            foreach (string file in Directory.GetFiles(Site, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(site, file.Substring(Site.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Directory.Delete(Path.Combine(site, "ClientBin/source/498ce1d8-9ca3-4e26-b9e6-0a77afc7bc82/Thumbnails"), true);
+            using (var own = new DataServer(site, "127.0.0.1", DataServer.FindFreePort()))
+            {
+                own.Start();
+                using (var browser = BrowserWindow.Open(new BrowserOptions { Url = own.PageUri.ToString(), StorageFolder = NewStorage() }))
+                {
+                    browser.Execute("select PublicationListCBox 1");
+                    browser.Execute("select StoryPaneDisplayModeCBox 2");
+                    Assert.Equal(3, Regex.Matches(browser.Execute("show"), @"Image source=stream of \d+ bytes").Count);
+                }
             }
         }
 

@@ -11,10 +11,11 @@ namespace Telririx.SmoothNooz.Tests
     /// opening its page; each browser gets settings storage of its own unless one is handed on.</summary>
     public static class Harness
     {
+        public static readonly string Site = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/site"));
+
         private static readonly Lazy<DataServer> Server = new Lazy<DataServer>(() =>
         {
-            string site = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/site"));
-            var s = new DataServer(site, "127.0.0.1", DataServer.FindFreePort());
+            var s = new DataServer(Site, "127.0.0.1", DataServer.FindFreePort());
             s.Start();
             return s;
         });
