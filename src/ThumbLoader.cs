@@ -167,13 +167,10 @@ namespace Telririx.SmoothNooz
             finally
             {
                 // Any other result frees this call's slot here. A faulted proxy gets no
-                // CloseCompleted, so it is aborted and the next queued page started now.
+                // CloseCompleted, so the handler runs now: it aborts the proxy and starts the next page.
                 _dictRequestedPageThumbs.Remove(((NewsScape.SmoothNoozPage)args.UserState).ObjectId);
                 if (proxyClient != null && proxyClient.State == CommunicationState.Faulted)
-                {
-                    proxyClient.Abort();
                     ProxyClient_CloseCompleted(proxyClient, null);
-                }
             }
         }
 

@@ -1,7 +1,6 @@
 extern alias server;
 using System.IO;
 using System.Text.RegularExpressions;
-using SilverlightStandIn.Browser;
 using Xunit;
 using server::Telririx.SmoothNooz.DataService;
 using static Telririx.SmoothNooz.Tests.Harness;
@@ -16,7 +15,7 @@ namespace Telririx.SmoothNooz.Tests
         {
             var own = new DataServer(Site, "127.0.0.1", DataServer.FindFreePort());
             own.Start();
-            using (var browser = BrowserWindow.Open(new BrowserOptions { Url = own.PageUri.ToString(), StorageFolder = NewStorage() }))
+            using (var browser = Open(server: own))
             {
                 own.Dispose();
                 string output = browser.Execute("select PublicationListCBox 1");
@@ -40,7 +39,7 @@ namespace Telririx.SmoothNooz.Tests
             using (var own = new DataServer(site, "127.0.0.1", DataServer.FindFreePort()))
             {
                 own.Start();
-                using (var browser = BrowserWindow.Open(new BrowserOptions { Url = own.PageUri.ToString(), StorageFolder = NewStorage() }))
+                using (var browser = Open(server: own))
                 {
                     browser.Execute("select PublicationListCBox 1");
                     browser.Execute("select StoryPaneDisplayModeCBox 2");

@@ -29,11 +29,11 @@ namespace Telririx.SmoothNooz.Tests
             return dir;
         }
 
-        public static BrowserWindow Open(string query = "", string storage = null, string platform = "Win32", string userAgent = null, double height = 768)
+        public static BrowserWindow Open(string query = "", string storage = null, string platform = "Win32", string userAgent = null, double height = 768, DataServer server = null)
         {
             return BrowserWindow.Open(new BrowserOptions
             {
-                Url = Server.Value.PageUri + query,
+                Url = (server ?? Server.Value).PageUri + query,
                 StorageFolder = storage ?? NewStorage(),
                 Platform = platform,
                 UserAgent = userAgent,
