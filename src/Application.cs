@@ -252,7 +252,7 @@ namespace Telririx.SmoothNooz
                 StoryTextPage_SectionAndPageFontDefNum  = 4;
 
                 StoryPane_Position              = StoriesPaneSide.Left;
-                StoryPane_DisplayMode           = StoryPane_DisplayMode = StoryPaneDisplayMode.ByDesk;
+                StoryPane_DisplayMode           = StoryPaneDisplayMode.ByDesk;
                 StoryPane_ShowByline            = true;
                 StoryPane_MouseBehavior_ZoomOnHover = false;
                 // The default is 0.50.
@@ -381,11 +381,9 @@ namespace Telririx.SmoothNooz
 		// Lines are recorded only when LoadTimes was in the query; otherwise the log stays empty.
 		if (0 != (_appOptions & AppOptions.AppOptionLoadTimes))
 		{
-		   DateTime e = DateTime.Now;
 		   // The "O" round-trip format keeps sub-second precision, giving lines such as
 		   // "2011-03-01T09:15:30.1234567+00:00: text".
-		   string xx = string.Format("{0:O}: {1}", e, s);
-		   this.StartupMilestoneLog.AppendLine(xx);
+		   this.StartupMilestoneLog.AppendLine(string.Format("{0:O}: {1}", DateTime.Now, s));
 		}
 	}
 

@@ -663,10 +663,8 @@ namespace Telririx.SmoothNooz
 
           // Stories are added section by section, in the order pages appear within each section.
           _pageCount = 1;
-          foreach (object obj in curList.ListOfPages)
+          foreach (SmoothNoozPage smPage in curList.ListOfPages)
           {
-            SmoothNoozPage smPage = (obj as SmoothNoozPage);
-
             // Iterate the stories (regions) on the page and add those to the ListBox UI for display
             //  in the left-hand pane.
             //
@@ -831,7 +829,7 @@ namespace Telririx.SmoothNooz
 
         // Averages only the pages that matched, so unmatched images do not skew the width.
         if (cntSamplePages > 0)
-          accPageWidth /= (double)cntSamplePages;
+          accPageWidth /= cntSamplePages;
 
         // Sentinel over average page width to derive what generic effective zoom the min/max
         //  msi.viewportwidth should be set to.

@@ -416,8 +416,7 @@ namespace Telririx.SmoothNooz
       grid.Children.Add(headline);
 
       // Byline
-      TextBlock byline = null;
-      byline = new TextBlock();
+      TextBlock byline = new TextBlock();
       byline.Tag = "Byline";
       byline.TextWrapping = TextWrapping.Wrap;
       // Assumes Byline and StoryText are not null.
@@ -1335,7 +1334,6 @@ namespace Telririx.SmoothNooz
             IdleAllStoryButtonImages(listbox);
         }
 
-        cbi = (ComboBoxItem)cbox.SelectedItem;
         if (cbi.Name == "StoriesByDeskCbi")
           SetStoryPaneDisplayMode(App.Preferences.StoryPaneDisplayMode.ByDesk, false);
         else if (cbi.Name == "StoriesBySectionCbi")
@@ -1364,7 +1362,6 @@ namespace Telririx.SmoothNooz
         if (cbi == null)
           return;
 
-        cbi = (ComboBoxItem)cbox.SelectedItem;
         if (cbi.Name == "HeadlinesOnlyCbi")
           DisplayHeadlinesOnly(false);
         else if (cbi.Name == "HeadlinesAndSummaryCbi")

@@ -8,14 +8,13 @@ namespace Telririx.SmoothNooz.Views
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo cultureinfo)
         {
             // The value must be a boxed int; any other type throws an InvalidCastException.
-            int value2 = (int) value;
-            // Sizes are assumed to start at 7 and step by one, so size 12 maps to index 5.
-            return value2 - 7;
+            // Sizes are assumed to start at MinFontSize and step by one, so size 12 maps to index 5.
+            return (int)value - Preferences.MinFontSize;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo cultureinfo)
         {
-            return 7;
+            return Preferences.MinFontSize;
         }
     }
 }

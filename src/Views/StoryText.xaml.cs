@@ -122,8 +122,7 @@ namespace Telririx.SmoothNooz.Views
                     // PageContext leaves the previous text in the blocks.
                     if (((App)App.Current).PageContext != null)
                     {
-                        string s = ((App)App.Current).PageContext.ProductName;
-                        PublicationTextBlock.Text = s;
+                        PublicationTextBlock.Text = ((App)App.Current).PageContext.ProductName;
 
                         DateTime dtPubDate = ((App)App.Current).PageContext.PubDate;
                         PubDateTextBlock.Text = dtPubDate.ToString("D");
