@@ -86,8 +86,8 @@ namespace Telririx.SmoothNooz
         	// Marking the failure handled stops it from reaching the application as an unhandled
         	// exception, so the error window is the only report.
         	e.Handled = true;
-            var erw = new ErrorWindow(e.Uri);
-			erw.Show();
+            var errorWin = new ErrorWindow(e.Uri);
+			errorWin.Show();
         }
 	}
 }

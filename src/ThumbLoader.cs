@@ -161,8 +161,8 @@ namespace Telririx.SmoothNooz
             }
             catch (Exception err)
             {
-                ErrorWindow ew = new ErrorWindow(err);
-                ew.Show();
+                ErrorWindow errorWin = new ErrorWindow(err);
+                errorWin.Show();
             }
             finally
             {
